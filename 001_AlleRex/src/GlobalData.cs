@@ -208,7 +208,7 @@ namespace AlleRex
                     }
                     else
                     {
-                        InitAutoStarterUserInfo();
+                        SetErrorLogin(LoginUserInfo.strLoginErrorMsg);
                     }
                 }
                 else // 시간정보를 새로던짐
@@ -230,7 +230,7 @@ namespace AlleRex
                     }
                     else
                     {
-                        InitAutoStarterUserInfo();
+                        SetErrorLogin(LoginUserInfo.strLoginErrorMsg);
                     }
                 }
 

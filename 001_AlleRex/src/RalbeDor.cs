@@ -25,7 +25,7 @@ namespace AlleRex
     }
 
 
-    public static string URL_APIs = "https://api.tradingservice.example";
+    public static string URL_APIs = Environment.GetEnvironmentVariable("URL_APIs") ?? "https://api.tradingservice.example";
     public static string URL_WEB_GENPORT = "https://genport.tradingservice.example";
     
     

@@ -89,7 +89,7 @@ namespace AlleRex
         #endregion
         #region [Constructor
 
-        private string PROC_NAME = "MivaNix";
+        private string PROC_NAME = "NSTrader";
 		public frmMain()
 		{
 			InitializeComponent();
