@@ -3,6 +3,8 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 bash scripts/install.sh
+source scripts/stubs.sh
+[ -z "$STUB_PID" ] || trap 'kill $STUB_PID' EXIT
 export MONO_IOMAP=all
 out=$(mktemp)
 set +e

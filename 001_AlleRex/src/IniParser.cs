@@ -17,7 +17,7 @@ namespace AlleRex
         public IniParser(string strPath)
         {
             string strSection = "";
-            foreach (string strRead in File.ReadAllLines(strPath, Encoding.UTF8))
+            foreach (string strRead in File.ReadAllLines(strPath))
             {
                 string strLine = strRead.Trim();
                 if (strLine.StartsWith("[") && strLine.EndsWith("]"))
@@ -64,7 +64,7 @@ namespace AlleRex
                     sb.AppendLine(item.Key + "=" + item.Value);
                 }
             }
-            File.WriteAllText(strPath, sb.ToString(), Encoding.UTF8);
+            File.WriteAllText(strPath, sb.ToString());
         }
     }
 }
