@@ -46,7 +46,7 @@ namespace WelroTia
         public void SetFileInfo(string strFIleType)
         {
             downloadInfo.LOCAL_PATH = AppDomain.CurrentDomain.BaseDirectory + "\\";
-            downloadInfo.DOWNLOAD_URL = "https://downloads.example/GenTrader/Kw/Download/";
+            downloadInfo.DOWNLOAD_URL = Environment.GetEnvironmentVariable("URL_DOWNLOAD") ?? "https://downloads.example/GenTrader/Kw/Download/";
 
             string strType = strFIleType.ToUpper();
             string _processName = "";

@@ -15,7 +15,7 @@ namespace WelroTia
     {
         private static RalbeDor _RalbeDor = null;
 
-        public static string URL_APIs = "https://api.trading-service.example";                  //API 실사용 URL
+        public static string URL_APIs = Environment.GetEnvironmentVariable("URL_APIs") ?? "https://api.trading-service.example";                  //API 실사용 URL
 
         public static string URL_WEB_GENPORT = "https://portal.trading-service.example";        //포털 실사용 URL
 

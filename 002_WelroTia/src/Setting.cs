@@ -55,7 +55,7 @@ namespace WelroTia
 
             try
             {
-                CommonClass.SystemVersionInfo version = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonClass.SystemVersionInfo>(Util.RequestAPI("https://updates.example/GenTrader/Kw/Download/system_version.txt"));
+                CommonClass.SystemVersionInfo version = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonClass.SystemVersionInfo>(Util.RequestAPI(Environment.GetEnvironmentVariable("URL_SYSTEM_VERSION") ?? "https://updates.example/GenTrader/Kw/Download/system_version.txt"));
 
                 if (version == null) return null;
 
