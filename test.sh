@@ -3,7 +3,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 bash scripts/install.sh
-source scripts/stubs.sh
+STUB_PORT=${STUB_PORT:-8401} source scripts/stubs.sh
 [ -z "$STUB_PID" ] || trap 'kill $STUB_PID' EXIT
 export MONO_IOMAP=all
 out=$(mktemp)

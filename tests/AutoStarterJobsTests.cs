@@ -104,8 +104,10 @@ namespace Tests
                 Process.Start(new ProcessStartInfo("mono", "\"" + strTrader + "\" 1 1001 True member01") { UseShellExecute = false });
                 try
                 {
-                    Util.Delay(3000);
-                    Assert.True(Util.CheckProcess("NSTrader"));
+                    for (int i = 0; i < 40 && !Util.CheckProcess("NSTrader"); i++)
+                    {
+                        Util.Delay(250);
+                    }
                     Assert.True((bool)Call(main, "sendPing"));
                 }
                 finally

@@ -670,7 +670,7 @@ namespace AlleRex
             string strLog = "";
 
             string strExe = "WelroTia.exe";
-            string strExePath = Application.StartupPath + "\\";
+            string strExePath = Application.StartupPath + System.IO.Path.DirectorySeparatorChar;
 
             //트레이더 실행            
             Process p = new Process();
