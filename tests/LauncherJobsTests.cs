@@ -70,7 +70,7 @@ namespace Tests
                 Assert.True(RalbeDor.GetInst().PutTerms("1002"));
                 Assert.False(RalbeDor.GetInst().PutTerms("9999"));
             }
-            using (frmMain main = LoggedIn("member02", "pass02"))
+            using (LoggedIn("member02", "pass02"))
             {
                 Assert.True(GlobalData.GetInst().GenTraderUserInfo.bCheckTerms);
             }

@@ -76,7 +76,7 @@ void Handle(HttpListenerContext ctx)
             Reply(ctx, "FAIL", "ERROR7");
             break;
         case "/v1/GenTrader/GetAutoStarterLoginInfo":
-            member = FindMember(p, m => keys => B64(SeedEncApi((string)m["id"], (string)keys["normal"])) == p["ID"]);
+            member = FindMember(p, (m, keys) => B64(SeedEncApi((string)m["id"], (string)keys["normal"])) == p["ID"]);
             if (member == null) Reply(ctx, "FAIL", "ERROR7");
             else Reply(ctx, "OK", "success", UserInfo(member), "1");
             break;
@@ -122,7 +122,7 @@ void Handle(HttpListenerContext ctx)
 }
 
 // The member whose MemberKey and AuthKey (SeedUtil.GetMemberSeedEnc, GetGenTraderSeedDec of today) fit, under either key set.
-JsonObject FindMember(NameValueCollection p, Func<JsonObject, Func<JsonObject, bool>> extra = null)
+JsonObject FindMember(NameValueCollection p, Func<JsonObject, JsonObject, bool> extra = null)
 {
     string today = DateTime.Now.ToString("yyyyMMdd");
     foreach (var keys in keySets)
@@ -131,7 +131,7 @@ JsonObject FindMember(NameValueCollection p, Func<JsonObject, Func<JsonObject, b
             long uid = (long)m["uid"];
             if (B64(SeedEncApi((long.Parse(uid + today) + keyBlock).ToString(), (string)keys["api"])) == p["MemberKey"]
                 && B64(SeedEncApi((genTraderKey + uid + long.Parse(today)).ToString(), (string)keys["genTrader"])) == p["AuthKey"]
-                && (extra == null || extra(m)(keys)))
+                && (extra == null || extra(m, keys)))
                 return m;
         }
     return null;
