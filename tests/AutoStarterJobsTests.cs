@@ -53,6 +53,17 @@ namespace Tests
             data.CheckLoginInfo();
             Assert.True(data.LoginUserInfo.bUserInfoCheck);
             Assert.Equal("1001", data.LoginUserInfo.strMemberUID);
+
+            // B2B 회원(TYPE=0)은 다음 실행 때 GetGenTraderLoginInfo 로 새로 로그인
+            LoggedIn("@sec@b2b01", "");
+            data.InitLoadLoginInfo();
+            data.InitAutoStarterUserInfo();
+            data.LoadLoginInfo();
+            Assert.Equal("0", data.SaveLoginInfo.strType);
+            Assert.True(data.SaveLoginInfo.bB2BUser);
+            data.CheckLoginInfo();
+            Assert.True(data.LoginUserInfo.bUserInfoCheck);
+            Assert.Equal("1003", data.LoginUserInfo.strMemberUID);
             File.Delete(ConfigPath);
         }
 

@@ -78,7 +78,7 @@ namespace AlleRex
                 parser.AddSetting("settings", "ID", strEncID);
                 parser.AddSetting("settings", "YMD", strYMD);
                 parser.AddSetting("settings", "AUTO", strAuto);
-                parser.AddSetting("settings", "TYPE", "1");
+                parser.AddSetting("settings", "TYPE", bB2BUser ? "0" : "1"); // B2B 사용자는 다음 실행 때 새로 로그인
 
                 parser.SaveSettings(GetFilePath(CONFIG_FILE));
 
