@@ -99,6 +99,13 @@ namespace Tests
                 Assert.True(data.AutoStarterInfo.bAutoStarterRun);
                 main.StopAutoStart();
                 Assert.False(data.AutoStarterInfo.bAutoStarterRun);
+
+                // 영업일이라도 작동 시간 밖이면 즉시 실행 없음 (실행하면 없는 WelroTia.exe 로 예외)
+                data.GenTraderYMD.strNextYMD = data.GenTraderYMD.strGenTraderBasicYMD;
+                frmMain.dtOpenTime = DateTime.Now.AddHours(-2);
+                frmMain.dtCloseTime = DateTime.Now.AddHours(-1);
+                Call(main, "btnAutoStart_Click", null, null);
+                main.StopAutoStart();
             }
             File.Delete(ConfigPath);
         }

@@ -67,7 +67,7 @@ namespace AlleRex
                   StringBuilder sb = new StringBuilder();
                   foreach (var key in _data.AllKeys)
                   {
-                    sb.AppendFormat("{0}={1}&", key, _data[key].ToString());
+                    sb.AppendFormat("{0}={1}&", key, bUrlEncoding ? _data[key].ToString() : HttpUtility.UrlEncode(_data[key].ToString()));
                   }
                   // This drops the trailing '&' left by the loop. For example, "TypeMedia=X&"
                   // becomes "TypeMedia=X".

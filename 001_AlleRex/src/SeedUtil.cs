@@ -624,9 +624,12 @@ namespace AlleRex
             Array.Copy(encryptKey, arrKey, nKeyLength);
             rijndaelManaged.Key = arrKey;
             rijndaelManaged.IV = arrKey;
-            ICryptoTransform cryptoTransform = rijndaelManaged.CreateEncryptor();
-            byte[] bEncrypt = Encoding.UTF8.GetBytes(textToEncrypt);
-            return Convert.ToBase64String(cryptoTransform.TransformFinalBlock(bEncrypt, 0, bEncrypt.Length));
+            using (rijndaelManaged)
+            using (ICryptoTransform cryptoTransform = rijndaelManaged.CreateEncryptor())
+            {
+                byte[] bEncrypt = Encoding.UTF8.GetBytes(textToEncrypt);
+                return Convert.ToBase64String(cryptoTransform.TransformFinalBlock(bEncrypt, 0, bEncrypt.Length));
+            }
         }
     }
 }

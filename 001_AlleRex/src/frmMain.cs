@@ -281,8 +281,10 @@ namespace AlleRex
             pro1.Show();
             timerProgress.Start();
 
-            //처음 타이머가 실행될 때 실행 시간 초과 여부에 따라 실행
-            if (GlobalData.GetInst().GenTraderYMD.strGenTraderBasicYMD == GlobalData.GetInst().GenTraderYMD.strNextYMD)
+            //처음 타이머가 실행될 때 실행 시간 초과 여부에 따라 실행 (영업일, 작동 시간 안, 트레이더 미실행일 때만)
+            DateTime dtNow = Util.GetNow();
+            if (GlobalData.GetInst().GenTraderYMD.strGenTraderBasicYMD == GlobalData.GetInst().GenTraderYMD.strNextYMD
+                && dtNow >= dtOpenTime && dtNow < dtCloseTime && !Util.CheckProcess(PROC_NAME))
             {
                 run(true);
             }
@@ -693,6 +695,7 @@ namespace AlleRex
             p.StartInfo.UseShellExecute = true;
             p.StartInfo.CreateNoWindow = false;
             p.Start();
+            p.Dispose();
 
             LogTrace.GetInst().AddLog(false, strLog);
         }

@@ -167,8 +167,7 @@ bool TraderRuns(string uid)
     return false;
 }
 
-// Query strings arrive unencoded (base64 with '+', '/' and '='): split at '&' and the first '=' only.
-// Form bodies (POST, PUT) are URL-encoded.
+// Query strings and form bodies (POST, PUT) are URL-encoded: split at '&' and the first '=', then decoded.
 NameValueCollection Params(HttpListenerRequest req)
 {
     var result = new NameValueCollection();
@@ -177,7 +176,7 @@ NameValueCollection Params(HttpListenerRequest req)
     {
         int eq = pair.IndexOf('=');
         string key = eq < 0 ? pair : pair[..eq], value = eq < 0 ? "" : pair[(eq + 1)..];
-        result[key] = req.HasEntityBody ? WebUtility.UrlDecode(value) : value;
+        result[key] = WebUtility.UrlDecode(value);
     }
     return result;
 }
