@@ -112,6 +112,19 @@ namespace Tests
                 Assert.Equal(1.01, GlobalData.GetInst().GenTraderLocalSystemInfo.dubTraderVersion);
                 Assert.Equal("member02", GlobalData.GetInst().SaveLoginInfo.strID);
                 Assert.Equal("1002", GlobalData.GetInst().SaveLoginInfo.strAuto);
+
+                // 버전 파일 자리에 JSON 이 아닌 응답이 오면 서버 버전은 기본값
+                string strVersionUrl = Environment.GetEnvironmentVariable("URL_SYSTEM_VERSION");
+                Environment.SetEnvironmentVariable("URL_SYSTEM_VERSION", Environment.GetEnvironmentVariable("URL_DOWNLOAD") + "package.zip");
+                try
+                {
+                    GlobalData.GetInst().LoadSystemInfo();
+                    Assert.Equal(0.01, GlobalData.GetInst().GenTraderServerSystemInfo.dubTraderVersion);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("URL_SYSTEM_VERSION", strVersionUrl);
+                }
             }
             File.Delete(Path.Combine(Here, "launcher_config.ini"));
             File.Delete(Path.Combine(Here, "system_config.ini"));
@@ -134,6 +147,21 @@ namespace Tests
                 Assert.Equal(2, WaitForResult(loader));
                 Assert.True(File.Exists(Path.Combine(Here, "package/NSTrader.exe")));
 
+                // 다운로드 실패(서버에 파일 없음)는 실패로 알리고 풀어 둔 패키지를 지우지 않음
+                string strDownloadUrl = Environment.GetEnvironmentVariable("URL_DOWNLOAD");
+                Environment.SetEnvironmentVariable("URL_DOWNLOAD", strDownloadUrl.Replace("/Download/", "/Missing/"));
+                try
+                {
+                    FileDownLoader failing = new FileDownLoader();
+                    failing.SetFileInfo("TRADER");
+                    Assert.Equal(3, WaitForResult(failing));
+                    Assert.True(File.Exists(Path.Combine(Here, "package/NSTrader.exe")));
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("URL_DOWNLOAD", strDownloadUrl);
+                }
+
                 loader.StartAndExitMe(main.TraderArgs);
                 try
                 {
@@ -141,6 +169,7 @@ namespace Tests
                     {
                         Util.Delay(250);
                     }
+                    Assert.True(loader.IsApplicationAlreadyRunning("NSTrader"));
                     string strState;
                     Assert.True(AlleRex.RalbeDor.GetInst().GetTraderStatus("1002", out strState));
                     Assert.Equal("1", strState);

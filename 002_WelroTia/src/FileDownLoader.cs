@@ -122,7 +122,7 @@ namespace WelroTia
 
             try
             {
-                if (p.Length > 1)
+                if (p.Length > 0)
                 {
                     bAlreadyRunning = true;
                 }
@@ -216,6 +216,15 @@ namespace WelroTia
         /// <summary>파일 다운로드 완료 이벤트</summary>
         private void m_client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            {
+                lbDownload.Text = "프로그램 다운로드 도중 오류가 발생하였습니다.";
+                if (delegateOnResult != null)
+                {
+                    delegateOnResult(3);
+                }
+                return;
+            }
             lbDownload.Text = "다운로드가 완료되었습니다.";
 
             if ("TRADER".Equals(downloadInfo.UPDATE_TYPE))

@@ -42,8 +42,12 @@ namespace WelroTia
             Array.Copy(pwdBytes, keyBytes, bytesLength);
             rijndaelCipher.Key = keyBytes;
             rijndaelCipher.IV = keyBytes;
-            byte[] plainText = rijndaelCipher.CreateDecryptor().TransformFinalBlock(encryptedData, 0, encryptedData.Length);
-            return Encoding.UTF8.GetString(plainText);
+            using (rijndaelCipher)
+            using (ICryptoTransform transform = rijndaelCipher.CreateDecryptor())
+            {
+                byte[] plainText = transform.TransformFinalBlock(encryptedData, 0, encryptedData.Length);
+                return Encoding.UTF8.GetString(plainText);
+            }
         }
 
         public static string Encrypt(string textToEncrypt, string key)
@@ -63,9 +67,12 @@ namespace WelroTia
             Array.Copy(pwdBytes, keyBytes, bytesLength);
             rijndaelCipher.Key = keyBytes;
             rijndaelCipher.IV = keyBytes;
-            ICryptoTransform transform = rijndaelCipher.CreateEncryptor();
-            byte[] plainText = Encoding.UTF8.GetBytes(textToEncrypt);
-            return Convert.ToBase64String(transform.TransformFinalBlock(plainText, 0, plainText.Length));
+            using (rijndaelCipher)
+            using (ICryptoTransform transform = rijndaelCipher.CreateEncryptor())
+            {
+                byte[] plainText = Encoding.UTF8.GetBytes(textToEncrypt);
+                return Convert.ToBase64String(transform.TransformFinalBlock(plainText, 0, plainText.Length));
+            }
         }
 
 

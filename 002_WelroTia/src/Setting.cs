@@ -65,7 +65,7 @@ namespace WelroTia
 
                 return systeminfo;
             }
-            catch (FileNotFoundException)
+            catch (Exception)
             {
                 return null;
             }

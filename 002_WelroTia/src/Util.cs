@@ -1,8 +1,10 @@
 using Microsoft.Win32;
 using System;
 using System.IO;
+using System.Linq;
 using System.Diagnostics;
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
@@ -39,10 +41,12 @@ namespace WelroTia
                 WebRequest webrequest = WebRequest.Create(strUrl);
                 webrequest.ContentType = "application/json; char-set:utf-8";
 
-                StreamReader stream = new StreamReader(webrequest.GetResponse().GetResponseStream(), Encoding.UTF8);
-
-                jsonString = stream.ReadToEnd();
-                stream.Close();
+                using (WebResponse response = webrequest.GetResponse())
+                using (StreamReader stream = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+                {
+                    jsonString = stream.ReadToEnd();
+                    stream.Close();
+                }
             }
             catch (Exception ex)
             {
@@ -143,7 +147,9 @@ namespace WelroTia
         // MAC 주소 반환
         public static string GetMacAddress()
         {
-            var macAddress = System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces()[0].GetPhysicalAddress();
+            // 동작 중인 실제 어댑터(루프백, 터널 제외)를 먼저 사용
+            NetworkInterface[] interfaces = NetworkInterface.GetAllNetworkInterfaces();
+            var macAddress = (interfaces.FirstOrDefault(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback && n.NetworkInterfaceType != NetworkInterfaceType.Tunnel) ?? interfaces[0]).GetPhysicalAddress();
 
             return macAddress.ToString();
         }
