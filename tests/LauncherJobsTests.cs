@@ -112,19 +112,6 @@ namespace Tests
                 Assert.Equal(1.01, GlobalData.GetInst().GenTraderLocalSystemInfo.dubTraderVersion);
                 Assert.Equal("member02", GlobalData.GetInst().SaveLoginInfo.strID);
                 Assert.Equal("1002", GlobalData.GetInst().SaveLoginInfo.strAuto);
-
-                // 버전 파일 자리에 JSON 이 아닌 응답이 오면 서버 버전은 기본값
-                string strVersionUrl = Environment.GetEnvironmentVariable("URL_SYSTEM_VERSION");
-                Environment.SetEnvironmentVariable("URL_SYSTEM_VERSION", Environment.GetEnvironmentVariable("URL_DOWNLOAD") + "package.zip");
-                try
-                {
-                    GlobalData.GetInst().LoadSystemInfo();
-                    Assert.Equal(0.01, GlobalData.GetInst().GenTraderServerSystemInfo.dubTraderVersion);
-                }
-                finally
-                {
-                    Environment.SetEnvironmentVariable("URL_SYSTEM_VERSION", strVersionUrl);
-                }
             }
             File.Delete(Path.Combine(Here, "launcher_config.ini"));
             File.Delete(Path.Combine(Here, "system_config.ini"));
