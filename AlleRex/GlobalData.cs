@@ -132,21 +132,21 @@ namespace AlleRex
 								string strID_base = SeedUtil.GetBase64Dec(strID_temp);
 
 								string strYMD_seed_base = SeedUtil.GetBase64Dec(strYMD_temp);
-								string strYMD_seed_enc = SeedUtil.GetSeedDec(strYMD_seed_base, true);
+								string strYMD_seed_dec = SeedUtil.GetSeedDec(strYMD_seed_base, true);
 
 								string strAuto_seed_base = SeedUtil.GetBase64Dec(strAuto_temp);
-								string strAuto_seed_enc = SeedUtil.GetSeedDec(strAuto_seed_base, false);
+								string strAuto_seed_dec = SeedUtil.GetSeedDec(strAuto_seed_base, false);
 
-								string strAuto_YMD = strAuto_seed_enc.Substring(strAuto_seed_enc.Length - 6);
-								strAuto_seed_enc = strAuto_seed_enc.Substring(0, strAuto_seed_enc.Length - 6);
+								string strAuto_YMD = strAuto_seed_dec.Substring(strAuto_seed_dec.Length - 6);
+								strAuto_seed_dec = strAuto_seed_dec.Substring(0, strAuto_seed_dec.Length - 6);
 
-								if (!string.IsNullOrEmpty(strYMD_seed_enc) && !string.IsNullOrEmpty(strAuto_seed_enc))
+								if (!string.IsNullOrEmpty(strYMD_seed_dec) && !string.IsNullOrEmpty(strAuto_seed_dec))
 								{
-									if (strYMD_seed_enc.Equals("20" + strAuto_YMD))
+									if (strYMD_seed_dec.Equals("20" + strAuto_YMD))
 									{
-										strID = SeedUtil.GetLoginSeedDec(strID_base, "ID", strYMD_seed_enc);
-										strYMD = strYMD_seed_enc;
-										strAuto = strAuto_seed_enc;
+										strID = SeedUtil.GetLoginSeedDec(strID_base, "ID", strYMD_seed_dec);
+										strYMD = strYMD_seed_dec;
+										strAuto = strAuto_seed_dec;
 
 										bSaveInfo = true;
 									}

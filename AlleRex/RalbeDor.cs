@@ -193,7 +193,7 @@ namespace AlleRex
 			{
 				NameValueCollection data = new NameValueCollection();
 				data["MemberKey"] = SeedUtil.GetBase64Enc(SeedUtil.GetMemberSeedEnc(strMemberUID));
-        data["AuthKey"] = SeedUtil.GetBase64Enc(SeedUtil.GetGenTraderSeedDec(strMemberUID));
+        data["AuthKey"] = SeedUtil.GetBase64Enc(SeedUtil.GetGenTraderSeedEnc(strMemberUID));
         data["ID"] = SeedUtil.GetBase64Enc(SeedUtil.GetSeedEnc(strID));
 
         NS_RESULT_COUNT<NS_USERINFO> result = JsonConvert.DeserializeObject<NS_RESULT_COUNT<NS_USERINFO>>(GetInst().Request(URL_APIs, APIURL_GET_AUTOSTARTER_LOGININFO, data, "GET"));
@@ -312,7 +312,7 @@ namespace AlleRex
       {
         NameValueCollection data = new NameValueCollection();
         data["MemberKey"] = SeedUtil.GetBase64Enc(SeedUtil.GetMemberSeedEnc(strMemberUID));
-        data["AuthKey"] = SeedUtil.GetBase64Enc(SeedUtil.GetGenTraderSeedDec(strMemberUID));
+        data["AuthKey"] = SeedUtil.GetBase64Enc(SeedUtil.GetGenTraderSeedEnc(strMemberUID));
 
         NS_RESULT_COUNT<string> result = JsonConvert.DeserializeObject<NS_RESULT_COUNT<string>>(GetInst().Request(URL_APIs, APIURL_GET_GENTRADER_STATUS, data, "GET"));
 				if (result.result == "OK" && result.data != null )

@@ -574,21 +574,21 @@ namespace AlleRex
         /// </summary>
         /// <param name="strMemberUID"></param>
         /// <returns></returns>
-        public static string GetGenTraderSeedDec(string strMemberUID)
+        public static string GetGenTraderSeedEnc(string strMemberUID)
         {
-            string strDec;
+            string strEnc;
             try
             {
                 long nMemberMaster = nGenTraderKey + int.Parse(strMemberUID) + int.Parse(Util.getCurDate());
 
-                strDec = GetSeedEncAPI(nMemberMaster.ToString(), strSeedGenTraderKey);
+                strEnc = GetSeedEncAPI(nMemberMaster.ToString(), strSeedGenTraderKey);
             }
             catch (Exception)
             {
-                strDec = "";
+                strEnc = "";
             }
 
-            return strDec;
+            return strEnc;
         }
 
         public static string GetTextSeedEnc(string strData)

@@ -195,11 +195,11 @@ namespace WelroTia
                     LogTrace.GetInst().AddLog(false, "");
                     foreach (PropertyInfo prop in response.data.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
                     {
-                        var _type = prop.Name;
+                        var _name = prop.Name;
                         // Null properties are logged as "N/A" so that ToString is never called on
                         // null.
                         var _value = prop.GetValue(response.data) == null ? "N/A" : prop.GetValue(response.data).ToString();
-                        LogTrace.GetInst().AddLog(false, string.Format("- {0} : {1}", _type, _value));
+                        LogTrace.GetInst().AddLog(false, string.Format("- {0} : {1}", _name, _value));
                     }
                     LogTrace.GetInst().AddLog(false, "");
                     retData = response.data;
@@ -245,7 +245,7 @@ namespace WelroTia
             {
                 NameValueCollection colData = new NameValueCollection();
                 colData["MemberKey"] = SeedUtil.GetBase64Enc(SeedUtil.GetMemberSeedEnc(strMemberUID));
-                colData["AuthKey"] = SeedUtil.GetBase64Enc(SeedUtil.GetGenTraderSeedDec(strMemberUID));
+                colData["AuthKey"] = SeedUtil.GetBase64Enc(SeedUtil.GetGenTraderSeedEnc(strMemberUID));
 
                 NS_RESULT_COUNT<string> response = JsonConvert.DeserializeObject<NS_RESULT_COUNT<string>>(RalbeDor.GetInst().Request(RalbeDor.URL_APIs, APIURL_PUT_TERMS_RESULT, colData, "PUT"));
                 if (response.result == "OK")
@@ -328,9 +328,9 @@ namespace WelroTia
                     LogTrace.GetInst().AddLog(false, "");
                     foreach (PropertyInfo prop in response.data.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
                     {
-                        var _type = prop.Name;
+                        var _name = prop.Name;
                         var _value = prop.GetValue(response.data) == null ? "N/A" : prop.GetValue(response.data).ToString();
-                        LogTrace.GetInst().AddLog(false, string.Format("- {0} : {1}", _type, _value));
+                        LogTrace.GetInst().AddLog(false, string.Format("- {0} : {1}", _name, _value));
                     }
                     LogTrace.GetInst().AddLog(false, "");
                     retData = response.data;
@@ -379,7 +379,7 @@ namespace WelroTia
             {
                 NameValueCollection colData = new NameValueCollection();
                 colData["MemberKey"] = SeedUtil.GetBase64Enc(SeedUtil.GetMemberSeedEnc(strMemberUID));
-                colData["AuthKey"] = SeedUtil.GetBase64Enc(SeedUtil.GetGenTraderSeedDec(strMemberUID));
+                colData["AuthKey"] = SeedUtil.GetBase64Enc(SeedUtil.GetGenTraderSeedEnc(strMemberUID));
                 colData["Mobile"] = strMobile;
 
                 NS_RESULT_COUNT<string> response = JsonConvert.DeserializeObject<NS_RESULT_COUNT<string>>(RalbeDor.GetInst().Request(RalbeDor.URL_APIs, APIURL_POST_SEND_GENTRADER_MOBILEAUTH, colData, "POST"));
@@ -441,7 +441,7 @@ namespace WelroTia
             {
                 NameValueCollection colData = new NameValueCollection();
                 colData["MemberKey"] = SeedUtil.GetBase64Enc(SeedUtil.GetMemberSeedEnc(strMemberUID));
-                colData["AuthKey"] = SeedUtil.GetBase64Enc(SeedUtil.GetGenTraderSeedDec(strMemberUID));
+                colData["AuthKey"] = SeedUtil.GetBase64Enc(SeedUtil.GetGenTraderSeedEnc(strMemberUID));
                 colData["Mobile"] = strMobile;
                 colData["AuthNumber"] = strAuthNumber;
 

@@ -182,7 +182,7 @@ namespace WelroTia
         /// </summary>
         /// <param name="strMemberUID"></param>
         /// <returns></returns>
-        public static string GetGenTraderSeedDec(string strMemberUID)
+        public static string GetGenTraderSeedEnc(string strMemberUID)
         {
             try
             {

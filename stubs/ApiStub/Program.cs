@@ -121,7 +121,7 @@ void Handle(HttpListenerContext ctx)
     }
 }
 
-// The member whose MemberKey and AuthKey (SeedUtil.GetMemberSeedEnc, GetGenTraderSeedDec of today) fit, under either key set.
+// The member whose MemberKey and AuthKey (SeedUtil.GetMemberSeedEnc, GetGenTraderSeedEnc of today) fit, under either key set.
 JsonObject FindMember(NameValueCollection p, Func<JsonObject, JsonObject, bool> extra = null)
 {
     string today = DateTime.Now.ToString("yyyyMMdd");
