@@ -196,9 +196,9 @@ namespace AlleRex
                     {
                         LoginUserInfo.strMemberUID = ns.nsMemberUID.ToString();
                         LoginUserInfo.strLoginErrorMsg = "";
-                        LoginUserInfo.bCheckTerms = true.Equals((1).Equals(ns.nsCheckTerms)) ? true : false;
-                        LoginUserInfo.bUseRealTrade = true.Equals((1).Equals(ns.nsUseRealTrade)) ? true : false;
-                        LoginUserInfo.bAuthMobile = true.Equals((1).Equals(ns.nsMobile)) ? true : false;
+                        LoginUserInfo.bCheckTerms = ns.nsCheckTerms == 1;
+                        LoginUserInfo.bUseRealTrade = ns.nsUseRealTrade == 1;
+                        LoginUserInfo.bAuthMobile = ns.nsMobile == 1;
                         LoginUserInfo.bB2BUser = SaveLoginInfo.bB2BUser;
 
                         LoginUserInfo.bUserInfoCheck = true;
@@ -218,9 +218,9 @@ namespace AlleRex
                     {
                         LoginUserInfo.strMemberUID = ns.nsMemberUID.ToString();
                         LoginUserInfo.strLoginErrorMsg = "";
-                        LoginUserInfo.bCheckTerms = true.Equals((1).Equals(ns.nsCheckTerms)) ? true : false;
-                        LoginUserInfo.bUseRealTrade = true.Equals((1).Equals(ns.nsUseRealTrade)) ? true : false;
-                        LoginUserInfo.bAuthMobile = true.Equals((1).Equals(ns.nsMobile)) ? true : false;
+                        LoginUserInfo.bCheckTerms = ns.nsCheckTerms == 1;
+                        LoginUserInfo.bUseRealTrade = ns.nsUseRealTrade == 1;
+                        LoginUserInfo.bAuthMobile = ns.nsMobile == 1;
                         LoginUserInfo.bB2BUser = SaveLoginInfo.bB2BUser;
 
                         LoginUserInfo.bUserInfoCheck = true;

@@ -27,7 +27,7 @@ namespace AlleRex
         public void AddLog(bool bError, string _log)
         {
             _log = SeedUtil.GetTextSeedEnc((string.IsNullOrEmpty(_log) ? "\r\n" : string.Format("{0} {1}", bError ? "[ERROR]" : "", _log.Trim())).Replace("{", "(").Replace("}", ")"));
-            _log = string.Format(string.Format("[{0}] {1}", Util.getCurTimeFmt(), _log));
+            _log = string.Format("[{0}] {1}", Util.getCurTimeFmt(), _log);
 
             string strLogFileName = GetLogFileName();
             _writeToFile(strLogFileName, _log);

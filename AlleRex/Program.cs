@@ -32,7 +32,7 @@ namespace AlleRex
                     }
                     catch (Exception ex)
                     {
-                        MessageBox.Show(ex.Message.ToString());
+                        MessageBox.Show(ex.Message);
                     }
 
                     return;

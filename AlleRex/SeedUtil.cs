@@ -54,7 +54,6 @@ namespace AlleRex
             byte[] pKeyData = Encoding.Default.GetBytes(strSeedKey);
 
             byte[] pbyEnc = Seed.Encrypt(pBase64Data, pKeyData, true);
-            Encoding.BigEndianUnicode.GetString(pbyEnc);
 
             return Convert.ToBase64String(pbyEnc);
         }

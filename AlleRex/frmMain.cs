@@ -93,7 +93,6 @@ namespace AlleRex
 		public frmMain()
 		{
 			InitializeComponent();
-            string strBuildDate = Properties.Resources.BuildDate.Substring(2, 14).Replace("-", "").Replace(" ", "").Replace(":", "");
 
             // The window is fixed to today's date. timerProcCheck rebuilds it when the day
             // changes; otherwise, on the next day every time compares as before opening.

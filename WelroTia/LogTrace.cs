@@ -30,7 +30,7 @@ namespace WelroTia
         {
             //문구 암호화
             string strSeedStr = SeedUtil.GetTextSeedEnc((string.IsNullOrEmpty(_log) ? "\r\n" : string.Format("{0} {1}", bError ? "[ERROR]" : "", _log.Trim())).Replace("{", "(").Replace("}", ")"));
-            strSeedStr = String.Format(String.Format("[{0}] {1}", Util.getCurTimeFmt(), strSeedStr));
+            strSeedStr = String.Format("[{0}] {1}", Util.getCurTimeFmt(), strSeedStr);
 
             string strFileName = GetLogFileName();
             _writeToFile(strFileName, strSeedStr);

@@ -34,7 +34,7 @@ namespace WelroTia
 					}
 					catch (Exception ex)
 					{
-						System.Windows.Forms.MessageBox.Show(ex.Message.ToString());
+						System.Windows.Forms.MessageBox.Show(ex.Message);
 					}
 					// This process never opens the main window when it is not elevated, whether or
 					// not the restart succeeded.

@@ -59,9 +59,9 @@ namespace WelroTia
 
                 if (version == null) return null;
 
-                systeminfo.dubGenStarterVersion = string.IsNullOrEmpty(version.starter) ? 00.01 : double.Parse(version.starter);
-                systeminfo.dubLauncherVersion = string.IsNullOrEmpty(version.launcher) ? 00.01 : double.Parse(version.launcher);
-                systeminfo.dubTraderVersion = string.IsNullOrEmpty(version.trader) ? 00.01 : double.Parse(version.trader);
+                systeminfo.dubGenStarterVersion = string.IsNullOrEmpty(version.starter) ? 0.01 : double.Parse(version.starter);
+                systeminfo.dubLauncherVersion = string.IsNullOrEmpty(version.launcher) ? 0.01 : double.Parse(version.launcher);
+                systeminfo.dubTraderVersion = string.IsNullOrEmpty(version.trader) ? 0.01 : double.Parse(version.trader);
 
                 return systeminfo;
             }
@@ -85,9 +85,9 @@ namespace WelroTia
                 string dub_launcher = parser.GetSetting("settings", "LAUNCHER");
                 string dub_trader = parser.GetSetting("settings", "TRADER");
 
-                systeminfo.dubGenStarterVersion = string.IsNullOrEmpty(dub_starter) ? 00.01 : double.Parse(dub_starter);
-                systeminfo.dubLauncherVersion = string.IsNullOrEmpty(dub_launcher) ? 00.01 : double.Parse(dub_launcher);
-                systeminfo.dubTraderVersion = string.IsNullOrEmpty(dub_trader) ? 00.01 : double.Parse(dub_trader);
+                systeminfo.dubGenStarterVersion = string.IsNullOrEmpty(dub_starter) ? 0.01 : double.Parse(dub_starter);
+                systeminfo.dubLauncherVersion = string.IsNullOrEmpty(dub_launcher) ? 0.01 : double.Parse(dub_launcher);
+                systeminfo.dubTraderVersion = string.IsNullOrEmpty(dub_trader) ? 0.01 : double.Parse(dub_trader);
 
                 return systeminfo;
             }
